@@ -256,8 +256,8 @@ namespace FixedRulesGUI
 				// near. The lowest-numbered burning cell becomes the target.
 				if (currentInput.Contains(dvMatrix[(int)Elements.Fire, c], Andy.Parameters.MAX_ACTIVATION))
 				{
-					// desPoss is shared by four rules. It holds the cell from whichever of them
-					// last found a match.
+					// desPoss is shared by four rules. Only goAway and turnOnAlarm can match
+					// together, and NewCognitiveCicle then keeps the cell of the chosen one.
 					desPoss = c;
 					return 1.0;
 				}
@@ -363,6 +363,13 @@ namespace FixedRulesGUI
 			// The action is chosen from the same sensory information just perceived. The rule
 			// delegates run against it and fill desPoss and possibleDest as side effects.
 			ExternalActionChunk chosenAction = Andy.GetChosenExternalAction(si);
+
+			// The alarm's rule runs after goAway's and leaves the thief's cell in desPoss, so when
+			// goAway wins its rule runs again to give back the family's cell.
+			if (chosenAction == goAway)
+			{
+				FixedRuleDelegateToGoAway(si, null);
+			}
 
 			// The label returned is the name given when the action chunk was created, such as
 			// "moveTo" or "pourWater".

@@ -31,6 +31,13 @@ namespace FixedRulesGUI.Tests
 		{
 			Assert.Equal("goAway", agente.NewCognitiveCicle(new[] { 0, 5, 1, 0, 6, 0, 0, 0 }));
 			Assert.Equal(4, agente.desPoss);
+
+			// With a thief beside the family either rule may win, and each keeps its own cell.
+			for (int i = 0; i < 20; i++)
+			{
+				string action = agente.NewCognitiveCicle(new[] { 0, 0, 0, 0, 6, 0, 0, 7 });
+				Assert.Equal(action == "goAway" ? 4 : 7, agente.desPoss);
+			}
 		}
 
 		[Fact]
