@@ -40,16 +40,13 @@ namespace FixedRulesGUI
 			desPoss = 0; 
 			pastAgentPos = 0;
 
-			string colu = "";
-
 			for (int i = 0; i < 8; i++)
             {
 				for (int j = 0; j < numElementos; j++)
                 {
 					// Each pair uses dimension "Cell" plus the cell index, and the element number
 					// as its value. For example, Family in cell 2 becomes the pair ("Cell2", 6).
-					colu = "Cell" + i.ToString();
-					dvMatrix[j, i] = World.NewDimensionValuePair(colu, j);
+					dvMatrix[j, i] = World.NewDimensionValuePair("Cell" + i, j);
                 }
             }
 
