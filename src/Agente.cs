@@ -115,7 +115,7 @@ namespace FixedRulesGUI
 				// dvMatrix is never added to the input.
 				switch (sensor_info[i])
 				{
-					case 0: // Empty cell
+					case (int)Elements.Empty:
 						// Every handled cell sets all eight element pairs, one at maximum and the
 						// rest at minimum. The rules test only for maximum activation, so exactly
 						// one element per cell can match.
@@ -129,7 +129,7 @@ namespace FixedRulesGUI
 						toRet.Add(dvMatrix[(int)Elements.Thief, i], Andy.Parameters.MIN_ACTIVATION);
 						break;
 
-					case 1: // Dirt cell
+					case (int)Elements.Dirt:
 						toRet.Add(dvMatrix[(int)Elements.Empty, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Dirt, i], Andy.Parameters.MAX_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Fire, i], Andy.Parameters.MIN_ACTIVATION);
@@ -140,7 +140,7 @@ namespace FixedRulesGUI
 						toRet.Add(dvMatrix[(int)Elements.Thief, i], Andy.Parameters.MIN_ACTIVATION);
 						break;
 
-					case 2: // Fire
+					case (int)Elements.Fire:
 						toRet.Add(dvMatrix[(int)Elements.Empty, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Dirt, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Fire, i], Andy.Parameters.MAX_ACTIVATION);
@@ -151,7 +151,7 @@ namespace FixedRulesGUI
 						toRet.Add(dvMatrix[(int)Elements.Thief, i], Andy.Parameters.MIN_ACTIVATION);
 						break;
 
-					case 3: // Wall
+					case (int)Elements.Wall:
 						toRet.Add(dvMatrix[(int)Elements.Empty, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Dirt, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Fire, i], Andy.Parameters.MIN_ACTIVATION);
@@ -161,7 +161,7 @@ namespace FixedRulesGUI
 						toRet.Add(dvMatrix[(int)Elements.Family, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Thief, i], Andy.Parameters.MIN_ACTIVATION);
 						break;
-					case 4: // Window
+					case (int)Elements.Window:
 						toRet.Add(dvMatrix[(int)Elements.Empty, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Dirt, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Fire, i], Andy.Parameters.MIN_ACTIVATION);
@@ -171,7 +171,7 @@ namespace FixedRulesGUI
 						toRet.Add(dvMatrix[(int)Elements.Family, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Thief, i], Andy.Parameters.MIN_ACTIVATION);
 						break;
-					case 5: // Door
+					case (int)Elements.Door:
 						toRet.Add(dvMatrix[(int)Elements.Empty, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Dirt, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Fire, i], Andy.Parameters.MIN_ACTIVATION);
@@ -181,7 +181,7 @@ namespace FixedRulesGUI
 						toRet.Add(dvMatrix[(int)Elements.Family, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Thief, i], Andy.Parameters.MIN_ACTIVATION);
 						break;
-					case 6: // Family
+					case (int)Elements.Family:
 						toRet.Add(dvMatrix[(int)Elements.Empty, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Dirt, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Fire, i], Andy.Parameters.MIN_ACTIVATION);
@@ -191,7 +191,7 @@ namespace FixedRulesGUI
 						toRet.Add(dvMatrix[(int)Elements.Family, i], Andy.Parameters.MAX_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Thief, i], Andy.Parameters.MIN_ACTIVATION);
 						break;
-					case 7: // Thief
+					case (int)Elements.Thief:
 						toRet.Add(dvMatrix[(int)Elements.Empty, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Dirt, i], Andy.Parameters.MIN_ACTIVATION);
 						toRet.Add(dvMatrix[(int)Elements.Fire, i], Andy.Parameters.MIN_ACTIVATION);
